@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Common.Infrastructure.ApplicationEnvironment;
 using Common.Notifications;
-using Common.Web.Interfaces;
+using Common.Web.Helpers;
 using Sydalin.DAM.AppBase.Models;
 using Sydalin.DAM.Core.Settings;
-using Unity;
 using Xunit;
 
 namespace Sydalin.DAM.AppBase.Tests
@@ -14,16 +12,6 @@ namespace Sydalin.DAM.AppBase.Tests
     public class NotificationTests : AppTestBase
     {
         private const string ExportTitle = "ExportNotification_Title";
-
-        /// <summary>
-        /// The server request of a run, with the push client that the run registered.
-        /// </summary>
-        private SydalinNotificationRequest StartRequest(string serverAddress)
-        {
-            StartRun(serverAddress);
-            return new SydalinNotificationRequest(new ToastNotificationManager(new NotificationFactory()),
-                IOContainer.Instance.Resolve<IPushNotificationApiHelper>(), SettingsProvider.DAMSettings);
-        }
 
         [Fact]
         public void FirstLaunchShowsWelcomeAndSchedulesExportOnFirstSaturdayAtLeastSixDaysOn()
@@ -88,7 +76,9 @@ namespace Sydalin.DAM.AppBase.Tests
             var body = $"{{\"next\":{now + 3600},\"result\":[{{\"title\":\"Sale\",\"text\":\"Half price\",\"start\":{now + 60}}},null]}}";
             using (var server = new PushServer(200, body))
             {
-                var request = StartRequest(server.Address);
+                StartRun(server.Address);
+                var request = new SydalinNotificationRequest(new ToastNotificationManager(new NotificationFactory()),
+                    new PushNotificationApiHelper(server.Address), SettingsProvider.DAMSettings);
 
                 var interval = await request.GetNextIntervalAsync();
 
@@ -106,7 +96,9 @@ namespace Sydalin.DAM.AppBase.Tests
         {
             using (var server = new PushServer(500, "{}"))
             {
-                var request = StartRequest(server.Address);
+                StartRun(server.Address);
+                var request = new SydalinNotificationRequest(new ToastNotificationManager(new NotificationFactory()),
+                    new PushNotificationApiHelper(server.Address), SettingsProvider.DAMSettings);
 
                 Assert.Equal(300, (await request.GetNextIntervalAsync()).Value);
             }

@@ -5,8 +5,8 @@ using Prism.Events;
 namespace Sydalin.DAM.AppBase.ViewModels
 {
     /// <summary>
-    /// Spanish shortcut set. Comma and period serve zoom, rotation and softness, told apart only by
-    /// the modifier: none, Ctrl or Shift.
+    /// Spanish shortcut set. Comma and period serve attribute values, rotation and softness, told
+    /// apart only by the modifier: none, Ctrl or Shift.
     /// </summary>
     public class ShortcutsEsViewModel : ShortcutsViewModel
     {
@@ -33,15 +33,15 @@ namespace Sydalin.DAM.AppBase.ViewModels
         }
 
         /// <summary>
-        /// Here quick compare fires only on the key-up of Oem2. Other keys stay unhandled, so they
-        /// keep routing.
+        /// Here quick compare fires on the press and the release of Oem2. Other keys stay
+        /// unhandled, so they keep routing.
         /// </summary>
         protected override void QuickCompareKeyUpExecute(KeyEventArgs e)
         {
             if (e.Key == Key.Oem2)
             {
                 QuickCompare(e);
-                // Marking the event handled keeps the same key-up from reaching other handlers.
+                // Marking the event handled keeps the same key event from reaching other handlers.
                 e.Handled = true;
             }
         }

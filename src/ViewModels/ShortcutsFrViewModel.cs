@@ -16,8 +16,8 @@ namespace Sydalin.DAM.AppBase.ViewModels
         }
 
         /// <summary>
-        /// Zoom uses plain comma and period, so any added binding on those keys needs a different
-        /// modifier.
+        /// Attribute values change with plain comma and period, so any added binding on those keys
+        /// needs a different modifier.
         /// </summary>
         protected override InputBindingCollection GetLocalizableKeyBindings()
         {

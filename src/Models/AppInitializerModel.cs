@@ -21,11 +21,11 @@ namespace Sydalin.DAM.AppBase.Models
 
         public void InitMipl(DAMPathsProvider pathsProvider, ApplicationIDEnum applicationIDEnum)
         {
-            var appID = GetMiplContext(applicationIDEnum);
+            var miplContext = GetMiplContext(applicationIDEnum);
 
             // Runs on the thread pool, but Wait blocks the caller until Initialize has returned.
             var miplInitializeTask = Task.Run(() =>
-                _isMiplInited = MiplInit.Initialize(appID, pathsProvider.GetAppSettingsFolder()) ==
+                _isMiplInited = MiplInit.Initialize(miplContext, pathsProvider.GetAppSettingsFolder()) ==
                                 MiplInitErrorCode.FW_ERR_NONE);
 
             miplInitializeTask.Wait();

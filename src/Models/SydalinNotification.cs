@@ -35,9 +35,9 @@ namespace Sydalin.DAM.AppBase.Models
             if (_settings.IsFirstLaunch && !_settings.ShowWelcomeNotification)
             {
                 _settings.FirstLaunchDate = DateTime.Now;
-                var showNotificationData = GetNotificationDate(_settings.FirstLaunchDate);
+                var showNotificationDate = GetNotificationDate(_settings.FirstLaunchDate);
                 SendWelcomeNotification();
-                SendDeferredExportNotification(showNotificationData);
+                SendDeferredExportNotification(showNotificationDate);
             }
         }
 
@@ -45,13 +45,13 @@ namespace Sydalin.DAM.AppBase.Models
         {
             if (_settings.ShowWelcomeNotification)
             {
-                var showNotificationData = GetNotificationDate(_settings.FirstLaunchDate);
+                var showNotificationDate = GetNotificationDate(_settings.FirstLaunchDate);
 
                 // ShowSystemNotification ensures the export notification is shown at most once, on
                 // the first run on or after its date.
                 if (!_settings.ShowSystemNotification)
                 {
-                    if (showNotificationData.Date <= DateTime.Now.Date)
+                    if (showNotificationDate.Date <= DateTime.Now.Date)
                     {
                         _settings.ShowSystemNotification = true;
                         NotificationHelper.ClearNotificationHistory();
@@ -66,9 +66,9 @@ namespace Sydalin.DAM.AppBase.Models
             _requestScheduler.Restart();
         }
 
-        private void SendDeferredExportNotification(DateTime showNotificationData)
+        private void SendDeferredExportNotification(DateTime showNotificationDate)
         {
-            _notificationManager.SendDeferredExportNotification(showNotificationData);
+            _notificationManager.SendDeferredExportNotification(showNotificationDate);
             Common.Web.Helpers.Analytics.Send(AnalyticsEventsEnum.ExportNotificationSend);
         }
 

@@ -217,7 +217,7 @@ namespace Sydalin.DAM.AppBase.Models
             DisableSystemProperty_LeftMenuDropAlignment();
 
             var window = CreateMainWindow();
-            MainWindow = (Window)window;
+            MainWindow = window;
             // Loaded is subscribed before Show so start-time analytics and splash closing run on
             // the first load.
             window.Loaded += OnMainWindowLoaded;
@@ -297,8 +297,8 @@ namespace Sydalin.DAM.AppBase.Models
             {
                 // Saving the blacklist hash is best effort. Any failure is swallowed so the mutex
                 // is still released.
-                var viewModel = (MainWindow?.DataContext as IMainWindowViewModelBase);
-                var damContainer = viewModel?.Container as DAMContainer;
+                var viewModel = MainWindow?.DataContext as IMainWindowViewModelBase;
+                var damContainer = viewModel?.Container;
                 damContainer?.BlackListManager?.SaveHash();
             }
             catch

@@ -312,12 +312,12 @@ namespace Sydalin.DAM.AppBase.ViewModels
 
             // The rating is passed as a nullable int, and 0 clears the rating. Values 1 to 5 map
             // to the star counts.
-            SetUnrated = _attributeCommands.SetRating.ToDelegateCommand((int?)0);
-            SetOneStar = _attributeCommands.SetRating.ToDelegateCommand((int?)1);
-            SetTwoStar = _attributeCommands.SetRating.ToDelegateCommand((int?)2);
-            SetThreeStar = _attributeCommands.SetRating.ToDelegateCommand((int?)3);
-            SetFourStar = _attributeCommands.SetRating.ToDelegateCommand((int?)4);
-            SetFiveStar = _attributeCommands.SetRating.ToDelegateCommand((int?)5);
+            SetUnrated = _attributeCommands.SetRating.ToDelegateCommand(0);
+            SetOneStar = _attributeCommands.SetRating.ToDelegateCommand(1);
+            SetTwoStar = _attributeCommands.SetRating.ToDelegateCommand(2);
+            SetThreeStar = _attributeCommands.SetRating.ToDelegateCommand(3);
+            SetFourStar = _attributeCommands.SetRating.ToDelegateCommand(4);
+            SetFiveStar = _attributeCommands.SetRating.ToDelegateCommand(5);
 
             SetRedLabel = _attributeCommands.SetColor.ToDelegateCommand(ImageColorType.Red);
             SetYellowLabel = _attributeCommands.SetColor.ToDelegateCommand(ImageColorType.Yellow);

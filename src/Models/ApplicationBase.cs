@@ -208,7 +208,7 @@ namespace Sydalin.DAM.AppBase.Models
             var result = await migrator.MigrateInitialCatalogAsync().KeepContext();
             SetSentryUserName(hardwareHelper);
             // AppStorages must be filled before the main window is created.
-            Init(unityContainer);
+            InitAppStorages(unityContainer);
 
             CommandMediatorContainer.Instance.RegisterMediatorContainer(new DAMCommandMediatorContainer());
 
@@ -260,12 +260,12 @@ namespace Sydalin.DAM.AppBase.Models
 
         private bool TryInitMutex()
         {
-            // The mutex is requested with initial ownership. useNew is true only when this process
-            // created it, and only then is release on Exit wired up.
-            _mutex = new Mutex(true, GetMutexName(), out var useNew);
-            if (useNew)
+            // The mutex is requested with initial ownership. createdNew is true only when this
+            // process created it, and only then is release on Exit wired up.
+            _mutex = new Mutex(true, GetMutexName(), out var createdNew);
+            if (createdNew)
                 Exit += CloseMutexHandler;
-            return useNew;
+            return createdNew;
         }
 
         protected void CloseMutexHandler(object sender, EventArgs e)
@@ -339,7 +339,7 @@ namespace Sydalin.DAM.AppBase.Models
             SentryLogger.Dispose();
         }
 
-        private static void Init(IUnityContainer unityContainer)
+        private static void InitAppStorages(IUnityContainer unityContainer)
         {
             AppStorages.LoaderApp = new LoaderApp();
             AppStorages.AppSettings = unityContainer.Resolve<IAppSettings>();

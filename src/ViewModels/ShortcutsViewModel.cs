@@ -586,7 +586,7 @@ namespace Sydalin.DAM.AppBase.ViewModels
             ExecuteCommand(QuickCompareCommand);
         }
 
-        private void OnShowProgress(ProgressInfo obj)
+        private void OnShowProgress(ProgressInfo progressInfo)
         {
             SetIsShortcutsEnabled(false);
         }
@@ -864,11 +864,11 @@ namespace Sydalin.DAM.AppBase.ViewModels
         /// Accepts null, so callers can leave a command unchosen for keys that do not apply.
         /// CanExecute is checked first so a disabled command never runs.
         /// </summary>
-        private static void ExecuteCommand(DelegateCommand navigateCommand)
+        private static void ExecuteCommand(DelegateCommand command)
         {
-            if (navigateCommand != null && navigateCommand.CanExecute())
+            if (command != null && command.CanExecute())
             {
-                navigateCommand.Execute();
+                command.Execute();
             }
         }
 
